@@ -12,6 +12,9 @@ public class CustomActionsTests : IDisposable
     readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
     readonly Session session = new Session();
 
+    // A key left from trying the start would hide the no-key branch, so each test begins without one.
+    public CustomActionsTests() => Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\BeamNG\BeamNG.drive", false);
+
     public void Dispose()
     {
         Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\BeamNG\BeamNG.drive", false);
