@@ -60,7 +60,7 @@ namespace AI_Custom_Action
             object install = Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\BeamNG\BeamNG.drive", "rootpath", 0);
             object version = Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\BeamNG\BeamNG.drive", "version", 0);
             object userpath = Registry.GetValue(@"HKEY_CURRENT_USER\SOFTWARE\BeamNG\BeamNG.drive", "userpath_override", 0);
-            if ((install is int && (int)install == 0) || install == null)
+            if ((install is int && (int)install == 0) || install == null || !Version.TryParse(version.ToString(), out Version v))
             {
                 MessageBox.Show("You must install BeamNG.drive before you can continue.", "Required Program Not Found");
                 // UserExit ends the setup after the warning, with no mods path stored.
@@ -82,7 +82,6 @@ namespace AI_Custom_Action
                     path = userpath.ToString();
                 }
                 
-                    Version.TryParse(version.ToString(), out Version v);
                     version = v.Major + "." + v.Minor;
                     string modpath = path + @"\" + version + @"\mods";
                     session["BeamNGModsPath"] = modpath;

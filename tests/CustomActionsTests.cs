@@ -34,9 +34,12 @@ public class CustomActionsTests : IDisposable
         Assert.Equal(mods, session["BeamNGModsPath"]);
     }
 
-    [Fact]
-    public void GetBeamNGPathWithoutTheGameWarnsAndExits()
+    [Theory]
+    [InlineData(null)]
+    [InlineData("/opt/BeamNG.drive")]
+    public void GetBeamNGPathWithoutTheGameWarnsAndExits(string rootpath)
     {
+        if (rootpath != null) Registry.SetValue(Key, "rootpath", rootpath);
         string title = null;
         Timer timer = new Timer { Interval = 200 };
         timer.Tick += (s, e) =>
