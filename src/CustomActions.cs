@@ -46,10 +46,8 @@ namespace AI_Custom_Action
                 }
             }
 
-
             return ActionResult.Success;
         }
-
 
         [CustomAction]
         public static ActionResult getBeamNGPath(Session session)
@@ -81,14 +79,13 @@ namespace AI_Custom_Action
                 {
                     path = userpath.ToString();
                 }
-                
-                    version = v.Major + "." + v.Minor;
-                    string modpath = path + @"\" + version + @"\mods";
-                    session["BeamNGModsPath"] = modpath;
-                
+
+                version = v.Major + "." + v.Minor;
+                string modpath = path + @"\" + version + @"\mods";
+                session["BeamNGModsPath"] = modpath;
 
                 return ActionResult.Success;
             }
-    }
+        }
     }
 }
