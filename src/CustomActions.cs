@@ -70,19 +70,16 @@ namespace AI_Custom_Action
 
                 if ((userpath is int && (int)userpath == 0) || userpath == null)
                 {
-                    string mods = session["BeamNGModsPath"];
                     // Without an override, the value already held in BeamNGModsPath is used as a
                     // prefix for "BeamNG.drive".
-                    path = mods + path;
+                    path = session["BeamNGModsPath"] + path;
                 }
                 else
                 {
                     path = userpath.ToString();
                 }
 
-                version = v.Major + "." + v.Minor;
-                string modpath = path + @"\" + version + @"\mods";
-                session["BeamNGModsPath"] = modpath;
+                session["BeamNGModsPath"] = path + @"\" + v.Major + "." + v.Minor + @"\mods";
 
                 return ActionResult.Success;
             }
